@@ -1,0 +1,6 @@
+namespace Sellerix.Storage.Branching.Interfaces;
+
+public interface IStorageBranchingContextDefaultInitializer
+{
+    Task InitAsync(CancellationToken cancellationToken);
+}

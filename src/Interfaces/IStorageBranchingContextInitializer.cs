@@ -1,0 +1,8 @@
+namespace Sellerix.Storage.Branching.Interfaces;
+
+public interface IStorageBranchingContextInitializer
+{
+    void Init(int branchId, int branchVersion);
+
+    Task InitAsync(int branchId, CancellationToken cancellationToken);
+}
